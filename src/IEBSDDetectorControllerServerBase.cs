@@ -1,10 +1,7 @@
 using System;
-using NORVOLOR.Mustang.Acquisition.CommonData.Management.EBSD;
 using NORVOLOR.Mustang.Acquisition.CommonData.Management.Acquisition;
 using NORVOLOR.Mustang.Devices.Interfaces;
 using NORVOLOR.Mustang.Devices.Interfaces.Management;
-using NORVOLOR.Mustang.Devices.Interfaces.Management.Common;
-using NORVOLOR.Mustang.Devices.Interfaces.Management.Parameters;
 
 namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management
 {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Cooperation
 {
     /// <summary>
@@ -32,5 +34,12 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Cooperation
         /// Gets a string that describes why diagnostic/calibration, etc. acquisition cannot be performed.
         /// </summary>
         string Reason { get; } 
+    }
+
+    /// <summary>
+    /// The reasons, if any, why diagnostic/calibration, etc. acquisition cannot be performed.
+    /// </summary>
+    public interface INonCooperationReasons : IEnumerable<INonCooperationReason>
+    {
     }
 } // end namespace

@@ -1,5 +1,3 @@
-using NORVOLOR.Mustang.Acquisition.CommonData.Management.ED;
-
 namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Ed
 {
     /// <summary>

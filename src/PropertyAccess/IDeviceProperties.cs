@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 
-using NORVOLOR.Mustang.Acquisition.CommonData.Management.PropertyAccess;
 
 namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.PropertyAccess
 {

@@ -1,5 +1,4 @@
 using NORVOLOR.Mustang.Acquisition.Interfaces.Management;
-using NORVOLOR.Mustang.Acquisition.CommonData.Management.OEMSynchronization;
 
 namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.ServiceModel;
 
-using NORVOLOR.Mustang.Acquisition.CommonData.ED;
-using NORVOLOR.Mustang.Acquisition.CommonData.E2H.Component;
 using NORVOLOR.Mustang.Acquisition.CommonData.Management.BoxRegistration;
 using NORVOLOR.Mustang.Acquisition.CommonData.Management.Common;
 using NORVOLOR.Mustang.Acquisition.Interfaces.Management.BoxRegistrationManager;

@@ -32,6 +32,41 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.SystemManager
         [EnumMemberAttribute]
         BeamStatistics,
         [EnumMemberAttribute]
-        ExtremeSpeedCollection
+        ExtremeSpeedCollection,
+        [EnumMember]
+        Scan,
+        [EnumMember]
+        Imaging,
+        [EnumMember]
+        ED,
+        [EnumMember]
+        EBSD,
+        /// <summary>
+        /// Serialized as "WD", not the member name; changing Value breaks existing clients.
+        /// </summary>
+        [EnumMember(Value="WD")]
+        Wds,
+
+        /// <summary>
+        /// Appended after the original members; with DataContract, members are matched by name, not
+        /// value.
+        /// </summary>
+        [EnumMember]
+        Diagnostic,
+
+        [EnumMember]
+        DriftCorrection,
+
+        [EnumMember]
+        SystemDiagnostics,
+
+        [EnumMember]
+        BeamControl,
+
+        [EnumMember]
+        FunctionalTest,
+
+        [EnumMember]
+        OemSimulator
     }
 }
