@@ -1,6 +1,7 @@
 // Stand-in for the system manager service: its start. See StandInSystemManager.
 using System;
 using System.Collections.Generic;
+using System.ServiceModel;
 using System.Threading;
 using NORVOLOR.Mustang.Acquisition.CommonData.Management.BoxRegistration;
 using NORVOLOR.Mustang.Acquisition.Interfaces.Management.SystemManager;
@@ -26,6 +27,7 @@ namespace NORVOLOR.Mustang.StandIn.SystemManagerService
             var serviceTexts = new List<string>();
             var services = new List<ServiceInformation>();
             var boxes = new List<BoxInformation>();
+            IReadOnlyList<ServiceHost> hosts;
 
             try
             {
@@ -52,6 +54,8 @@ namespace NORVOLOR.Mustang.StandIn.SystemManagerService
                 {
                     services.Add(ParseService(text, address));
                 }
+
+                hosts = new StandInSystemManager(services, boxes, pcName).Open(address, boxAddress);
             }
             catch (Exception e) when (e is ArgumentException || e is UriFormatException)
             {
@@ -60,8 +64,6 @@ namespace NORVOLOR.Mustang.StandIn.SystemManagerService
                 return 2;
             }
 
-            var manager = new StandInSystemManager(services, boxes, pcName);
-            var hosts = manager.Open(address, boxAddress);
             Console.WriteLine("System manager stand-in at {0}, box registration at {1}; {2} services, {3} boxes. Ctrl+C stops it.",
                 address, boxAddress, services.Count, boxes.Count);
 
