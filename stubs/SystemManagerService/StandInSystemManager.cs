@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
@@ -36,6 +37,11 @@ namespace NORVOLOR.Mustang.StandIn.SystemManagerService
         private string lockingSession;
         private MonitoringAcquisitionState monitoringState = MonitoringAcquisitionState.Inactive;
         private string friendlyName;
+
+        /// <summary>
+        /// How long a callback that must follow the reply waits.
+        /// </summary>
+        private static readonly TimeSpan CallbackDelay = TimeSpan.FromMilliseconds(200);
 
         public StandInSystemManager(IEnumerable<ServiceInformation> services, IEnumerable<BoxInformation> availableBoxes, string friendlyName)
         {
@@ -199,7 +205,11 @@ namespace NORVOLOR.Mustang.StandIn.SystemManagerService
             if (releaseDevices)
             {
                 NotifyAll(systemClients, c => c.LockingDevices());
-                NotifyAll(systemClients, c => c.DevicesLocked());
+
+                // The DevicesLocked callback shares its action with the DevicesLocked operation, and
+                // Mono's duplex client takes such a message as the reply to the call it waits on; so
+                // it goes out after this call's reply has.
+                Task.Delay(CallbackDelay).ContinueWith(t => NotifyAll(systemClients, c => c.DevicesLocked()));
             }
             else
             {
@@ -299,31 +309,38 @@ namespace NORVOLOR.Mustang.StandIn.SystemManagerService
         public void RegisterBox(BoxInformation boxToRegister)
         {
             Join(boxClients);
-            var box = MoveBox(boxToRegister, availableBoxes, registeredBoxes);
-            NotifyAll(boxClients, c => c.AvailableBoxRemoved(box));
-            NotifyAll(boxClients, c => c.RegisteredBoxAdded(box));
+            if (MoveBox(boxToRegister, availableBoxes, registeredBoxes) is BoxInformation box)
+            {
+                NotifyAll(boxClients, c => c.AvailableBoxRemoved(box));
+                NotifyAll(boxClients, c => c.RegisteredBoxAdded(box));
+            }
         }
 
         public void DeregisterBox(BoxInformation boxToDeregister)
         {
             Join(boxClients);
-            var box = MoveBox(boxToDeregister, registeredBoxes, availableBoxes);
-            NotifyAll(boxClients, c => c.RegisteredBoxRemoved(box));
-            NotifyAll(boxClients, c => c.AvailableBoxAdded(box));
+            if (MoveBox(boxToDeregister, registeredBoxes, availableBoxes) is BoxInformation box)
+            {
+                NotifyAll(boxClients, c => c.RegisteredBoxRemoved(box));
+                NotifyAll(boxClients, c => c.AvailableBoxAdded(box));
+            }
         }
 
+        /// <summary>
+        /// The box with the wanted serial number, moved; null, and nothing moved, when it is not in
+        /// the first list.
+        /// </summary>
         private BoxInformation MoveBox(BoxInformation wanted, List<BoxInformation> from, List<BoxInformation> to)
         {
             lock (sync)
             {
                 var box = from.FirstOrDefault(b => b.SerialNumber == wanted?.SerialNumber);
-                if (box == null)
+                if (box != null)
                 {
-                    throw new FaultException("No such box: " + wanted?.SerialNumber);
+                    from.Remove(box);
+                    to.Add(box);
                 }
 
-                from.Remove(box);
-                to.Add(box);
                 return box;
             }
         }
