@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 
-
 namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.PropertyAccess
 {
     /// <summary>
