@@ -194,8 +194,9 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
         #region ICloneable Members
 
         /// <summary>
-        /// The clone starts at the same frame count, line and offset, but on a new enumerator;
-        /// lines are matched by Equals, so the first equal line is taken when two lines are equal.
+        /// The clone starts at the same frame count, line, offset and scan object with its pixel
+        /// counts, but on a new enumerator; lines are matched by Equals, so the first equal line is
+        /// taken when two lines are equal.
         /// </summary>
         public object Clone()
         {
@@ -206,6 +207,9 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
 
             // Set after the constructor's Reset, which zeroes the count.
             clone.ScanFramesComplete = ScanFramesComplete;
+            clone.currentScanObjectIndex = currentScanObjectIndex;
+            clone.currentScanObjectPixelCount = currentScanObjectPixelCount;
+            clone.currentScanObjectTotalPixelCount = currentScanObjectTotalPixelCount;
 
             if (lineScanShapeEnumerator != null)
             {
@@ -322,13 +326,13 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
                         else
                         {
                             ScanFramesComplete++;
-                            // Every (ScanFrameRepeatCount + 1)th frame is a full frame; the others
-                            // end only a repeat. With 2 repeats, frames 3 and 6 raise
-                            // ScanFrameFinished.
+                            // Every (ScanFrameRepeatCount + 1)th frame ends the last repeat of a
+                            // frame; the others end only a frame. With 2 repeats, frames 3 and 6
+                            // raise ScanFrameRepeatFinished.
                             if (CompletedFrameRepeat)
-                                OnScanFrameFinished();
-                            else
                                 OnScanFrameRepeatFinished();
+                            else
+                                OnScanFrameFinished();
 
                             if (CompletedScan)  // If it is the last frame
                                 OnScanFinished();

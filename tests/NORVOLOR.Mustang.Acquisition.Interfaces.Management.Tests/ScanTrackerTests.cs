@@ -45,7 +45,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Tests
             {
                 "VectorFinished", "ObjectFinished1", "ObjectStarting2", "NewVector",
                 "VectorFinished", "NewVector",
-                "VectorFinished", "ObjectFinished2", "RepeatFinished", "NewFrame", "NewVector", "NewVector",
+                "VectorFinished", "ObjectFinished2", "FrameFinished", "NewFrame", "NewVector", "NewVector",
             }, events);
             Assert.Equal(1, tracker.ScanFramesComplete);
             Assert.False(tracker.CompletedScan);
@@ -53,7 +53,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Tests
             events.Clear();
             tracker.IncrementPosition(6);
 
-            Assert.Equal(new[] { "ObjectFinished2", "FrameFinished", "ScanFinished" }, events.GetRange(events.Count - 3, 3));
+            Assert.Equal(new[] { "ObjectFinished2", "RepeatFinished", "ScanFinished" }, events.GetRange(events.Count - 3, 3));
             Assert.True(tracker.CompletedScan);
             Assert.Equal(0, tracker.PixelsLeftInScanVector);
             Assert.Null(tracker.CurrentPositionInNormalizedScanSpace);
@@ -108,12 +108,17 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Tests
             tracker.IncrementPosition(9);
 
             var clone = (ScanTracker)tracker.Clone();
+            var events = Record(clone);
 
             Assert.Equal(1, clone.ScanFramesComplete);
             Assert.Equal(tracker.CurrentPositionInNormalizedScanSpace, clone.CurrentPositionInNormalizedScanSpace);
             clone.IncrementPosition();
             Assert.Equal(new System.Windows.Point(0, 1), clone.CurrentPositionInNormalizedScanSpace);
             Assert.Equal(new System.Windows.Point(0.25, 0.5), tracker.CurrentPositionInNormalizedScanSpace);
+
+            // The clone is inside object 2, so it finishes object 2 at the end of the frame.
+            clone.IncrementPosition(2);
+            Assert.Equal(new[] { "VectorFinished", "NewVector", "VectorFinished", "ObjectFinished2", "RepeatFinished", "ScanFinished" }, events);
         }
 
         [Fact]
@@ -138,7 +143,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Tests
 
             tracker.IncrementPosition();
 
-            Assert.Equal(new[] { "VectorFinished", "ObjectFinished0", "FrameFinished", "ScanFinished" }, events);
+            Assert.Equal(new[] { "VectorFinished", "ObjectFinished0", "RepeatFinished", "ScanFinished" }, events);
         }
     }
 }
