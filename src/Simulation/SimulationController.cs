@@ -6,6 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
 using System.Threading;
 using System.Collections.Generic;
+using System.Linq;
 
 using log4net;
 
@@ -230,6 +231,8 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation
             lock (lockObject)
             {
                 activeSensors.Remove(sensor);
+                // A sensor still waiting for the next scan leaves that queue too.
+                waitingToStart = new Queue<ISensorSimulator>(waitingToStart.Where(waiting => waiting != sensor));
                 // The sensor is not queued for OnScanComplete; when the last one is removed, the
                 // simulator resets only after the scan is also cleared.
                 Monitor.Pulse(lockObject);
@@ -270,14 +273,14 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation
                             Monitor.Wait(lockObject, 100);
                         }
 
-                        // Takes the pending scanner even when it is null; that keeps scan null
-                        // when only sensors are active.
-                        scan = pendingScan;
-                        pendingScan = null;
-
+                        // Takes the pending scanner only when there is one, so a scan that ran
+                        // without sensors is kept when one joins, and scan stays null when only
+                        // sensors are active.
                         // don't start any sensors until this point.
-                        if (scan != null)
+                        if (pendingScan != null)
                         {
+                            scan = pendingScan;
+                            pendingScan = null;
                             Log.Debug("Starting Scan");
                             scan.Start();
                             xLocation = scan.BeamX;

@@ -93,22 +93,45 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Tests
         }
 
         [Fact]
-        public void BeamMovesReachTheSensorsAndClearingTheScannerCompletesThem()
+        public void BeamMovesReachTheWaitingSensorsButNotARemovedOneAndClearingTheScannerCompletesThem()
         {
             using (var controller = new SimulationController())
             {
                 var sensor = new Sensor();
+                var removed = new Sensor();
+                controller.AddSensor(removed, true);
                 controller.AddSensor(sensor, true);
+                controller.RemoveSensor(removed);
                 Assert.Empty(sensor.Events);
 
                 controller.SetScanner(new LineScanner(3));
                 Assert.True(sensor.ThirdPixel.Wait(Bound));
+                Assert.False(controller.ContainsSensor(removed));
                 Assert.True(Task.Run(() => controller.SetScanner(null)).Wait(Bound));
 
                 Assert.Equal(new[] { "start", "beam 0,0", "beam 1,0", "beam 2,0", "complete" }, sensor.Events);
+                Assert.Empty(removed.Events);
                 Assert.True(sensor.Slices >= 3);
                 controller.RemoveSensor(sensor);
                 Assert.False(controller.ContainsSensor(sensor));
+            }
+        }
+
+        [Fact]
+        public void ASensorJoiningAScanThatRunsWithoutSensorsGetsItsBeamMovesAndCompletion()
+        {
+            using (var controller = new SimulationController())
+            {
+                var scanner = new LineScanner(3);
+                controller.SetScanner(scanner);
+                Assert.True(SpinWait.SpinUntil(() => scanner.BeamX == 1, Bound));
+
+                var sensor = new Sensor();
+                controller.AddSensor(sensor, true);
+                Assert.True(sensor.ThirdPixel.Wait(Bound));
+                Assert.True(Task.Run(() => controller.SetScanner(null)).Wait(Bound));
+
+                Assert.Equal(new[] { "start", "beam 2,0", "complete" }, sensor.Events);
             }
         }
 
