@@ -166,7 +166,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Ed
         /// </summary>
         public static Func<double, double> BackVoltage_PresetMin { get; } = (v) =>
         {
-            return v - 10;
+            return -14.1 - (v * 0.55) - 10;
         };
 
 
@@ -181,9 +181,9 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Ed
         /// </summary>
         public static Func<double, double> BackVoltage_PresetMax { get; } = (v) =>
         {
-            // The +10 range does not reach the observed values listed above; for a preset of 0 the
-            // window is -10 to 10.
-            return v + 10;
+            // The observed reading falls 0.55 V per preset step from -14.1 V at 0; the window is
+            // that reading plus or minus 10 V, so a preset of 0 allows -24.1 to -4.1.
+            return -14.1 - (v * 0.55) + 10;
         };
 
         /// <summary>

@@ -95,6 +95,8 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Tests
             Assert.Equal((-28, -22), (XActDetectorHealthCheckLimits.PrimaryTemperatureExtended_PresetMin(-30), XActDetectorHealthCheckLimits.PrimaryTemperatureExtended_PresetMax(-30)));
             Assert.Equal(0.7, XActDetectorHealthCheckLimits.SecondaryCurrent_PresetMin(8), 9);
             Assert.Equal(2.2, XActDetectorHealthCheckLimits.PrimaryCurrent_PresetMax(5.6), 9);
+            Assert.InRange(-14.1, XActDetectorHealthCheckLimits.BackVoltage_PresetMin(0), XActDetectorHealthCheckLimits.BackVoltage_PresetMax(0));
+            Assert.InRange(-18.5, XActDetectorHealthCheckLimits.BackVoltage_PresetMin(8), XActDetectorHealthCheckLimits.BackVoltage_PresetMax(8));
             Assert.Equal(9.7, XMaxDetectorHealthCheckLimits.Peltier_PresetMin(69), 9);
             Assert.Equal(10.3, XMaxDetectorHealthCheckLimits.Peltier_PresetMax(69), 9);
             Assert.Equal(XMaxDetectorHealthCheckLimits.POWER_P24V_MIN, XMaxDetectorHealthCheckLimits.Power_PresetMin(24), 9);
