@@ -61,7 +61,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation
     /// Monitors one or more WaitHandle objects in it's own thread and notifies when a handle is signaled.
     /// </summary>
     /// <remarks>
-    /// Note that a maximum of 64 handles can be monitored, however regardless of the number of signaled handles only one will be
+    /// Note that a maximum of 63 handles can be monitored, however regardless of the number of signaled handles only one will be
     /// returned each time the event is fired: this means that on a busy system it may take a while for all signaled handles
     /// to be processed. On a busy system it may be more efficient to have one thread per WaitHandle if it is not important to know
     /// which of multiple handles were signaled.
@@ -115,6 +115,11 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation
             if (handles.Length == 0)
             {
                 throw new ArgumentNullException("handles");
+            }
+            // WaitAny takes at most 64 handles and the stop event needs one of them.
+            if (handles.Length > 63)
+            {
+                throw new ArgumentException("At most 63 handles can be monitored.", "handles");
             }
             foreach (WaitHandle handle in handles)
             {
@@ -182,8 +187,13 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation
         /// </summary>
         public void Start()
         {
-            // A new stop event is made on every Start without closing the previous one; it must
-            // exist before the thread reads it in MonitorProc.
+            // A thread from an earlier Start is stopped and its stop event closed first; the new
+            // event must exist before the thread reads it in MonitorProc.
+            Stop();
+            if (stopEvent != null)
+            {
+                stopEvent.Close();
+            }
             stopEvent = new ManualResetEvent(false);
             monitorThread = new Thread(new ThreadStart(MonitorProc));
             monitorThread.Name = this.ThreadName;
@@ -220,7 +230,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation
         private void MonitorProc()
         {
             // WaitAny accepts at most 64 handles, so with the stop event added only 63 client
-            // handles fit; more make WaitAny throw NotSupportedException.
+            // handles fit; the constructor refuses more.
             WaitHandle[] realHandles = new WaitHandle[clientHandles.Length + 1];
 
             // First entry is terminate event, always checked first during wait.
@@ -230,11 +240,16 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation
                 realHandles[i + 1] = clientHandles[i];
             }
 
-            // pump messages to "flush queue"
-            WaitHandle.WaitAny(realHandles, 0, false);
+            // pump messages to "flush queue"; a client handle that this wait resets is reported
+            // after Started.
+            int flushed = WaitHandle.WaitAny(realHandles, 0, false);
 
             // Started is raised on the monitor thread, not the thread that called Start.
             OnStarted();
+            if (flushed > 0 && flushed <= clientHandles.Length)
+            {
+                OnNotify(flushed - 1);
+            }
 
             bool shutdown = false;
 

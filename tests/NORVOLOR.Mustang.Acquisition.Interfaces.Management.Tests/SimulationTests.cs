@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation;
@@ -179,6 +180,21 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Tests
             Assert.Throws<ArgumentNullException>(() => new MonitorThread((WaitHandle)null));
             Assert.Throws<ArgumentNullException>(() => new MonitorThread(new WaitHandle[0]));
             Assert.Throws<ArgumentNullException>(() => new MonitorThread(new WaitHandle[] { null }));
+            Assert.Throws<ArgumentException>(() => new MonitorThread(Enumerable.Range(0, 64).Select(i => (WaitHandle)new AutoResetEvent(false)).ToArray()));
+        }
+
+        [Fact]
+        public void AHandleSignalledBeforeStartIsReported()
+        {
+            var handle = new AutoResetEvent(true);
+            var notified = new ManualResetEventSlim();
+
+            using (var monitor = new MonitorThread(handle))
+            {
+                monitor.Notify += (s, e) => notified.Set();
+                monitor.Start();
+                Assert.True(notified.Wait(TimeSpan.FromSeconds(10)));
+            }
         }
     }
 
