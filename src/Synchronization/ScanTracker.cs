@@ -102,14 +102,11 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
             currentScanObjectPixelCount = 0;
             currentScanObjectTotalPixelCount = ScanObjects[currentScanObjectIndex].Shape.TotalPoints;
 
-            // NewScan fires only on the first pass; NewScanFrame and NewScanVector fire on every
-            // rewind.
+            // NewScan fires only on the first pass; NewScanFrame fires on every rewind, and the
+            // callers of MoveToStart then raise NewScanVector once.
             if (ScanFramesComplete == 0)
                 OnNewScan();
             OnNewScanFrame();
-            // Callers of MoveToStart also raise NewScanVector, so handlers get it twice per
-            // rewind.
-            OnNewScanVector();
         }
 
         private int CurrentOffsetWithinCurrentLine

@@ -15,10 +15,10 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
     internal class ScanVectorList : IScanVectorList
     {
         /// <summary>
-        /// Cached on first read of ScanBoundingBox and never reset, so a later Add, Remove, Clear
-        /// or indexer set leaves a stale box.
+        /// Cached on read of ScanBoundingBox and recomputed once the list's version has changed.
         /// </summary>
         private ScanBoundingBox scanBoundingBox;
+        private int scanBoundingBoxVersion;
         private List<ScanVector> scanVectors;
         /// <summary>
         /// Bumped by every mutating member; CloneableEnumerator compares it to detect a list
@@ -299,7 +299,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
         {
             get
             {
-                if (scanBoundingBox == null)
+                if (scanBoundingBox == null || scanBoundingBoxVersion != version)
                 {
                     // Min and Max throw InvalidOperationException on an empty list, so the box is
                     // only defined for at least one vector.
@@ -311,6 +311,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
                     var minY = scanVectors.Min(v => v.StartY);
                     var maxY = scanVectors.Max(v => v.StartY + v.NumberOfPixels * v.StepY);
                     scanBoundingBox = new ScanBoundingBox(minX, minY, maxX - minX, maxY - minY);
+                    scanBoundingBoxVersion = version;
                 }
                 return scanBoundingBox;
             }

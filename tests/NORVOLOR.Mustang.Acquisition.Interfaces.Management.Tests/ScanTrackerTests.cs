@@ -45,7 +45,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Tests
             {
                 "VectorFinished", "ObjectFinished1", "ObjectStarting2", "NewVector",
                 "VectorFinished", "NewVector",
-                "VectorFinished", "ObjectFinished2", "FrameFinished", "NewFrame", "NewVector", "NewVector",
+                "VectorFinished", "ObjectFinished2", "FrameFinished", "NewFrame", "NewVector",
             }, events);
             Assert.Equal(1, tracker.ScanFramesComplete);
             Assert.False(tracker.CompletedScan);

@@ -39,6 +39,9 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Tests
             Assert.Equal(1, list.IndexOf(new ScanVector(12, 6, 4, 1, 1)));
             var box = list.ScanBoundingBox;
             Assert.Equal(new[] { 10.0, 5, 10, 5 }, new[] { box.X_Min, box.Y_Min, box.Width, box.Height });
+            list.Add(new ScanVector(30, 1, 1, 1, 0));
+            box = list.ScanBoundingBox;
+            Assert.Equal(new[] { 10.0, 1, 21, 9 }, new[] { box.X_Min, box.Y_Min, box.Width, box.Height });
             Assert.Throws<InvalidOperationException>(() => new ScanVectorList().ScanBoundingBox);
         }
 

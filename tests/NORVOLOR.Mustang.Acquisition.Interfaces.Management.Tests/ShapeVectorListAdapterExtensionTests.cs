@@ -30,14 +30,14 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Tests
         }
 
         [Fact]
-        public void ScanObjectVectorsSkipNullEntriesButNotANullFirstEntry()
+        public void ScanObjectVectorsSkipNullEntries()
         {
             var shape = new LineScanShapeList(new LineScanShape(0, 0, 0.5, 0, 3));
             var withNullLater = new ScanObjectCollection { new ScanObject(shape), null, new ScanObject(null), new ScanObject(shape) };
             var withNullFirst = new ScanObjectCollection { null, new ScanObject(shape) };
 
             Assert.Equal(2, withNullLater.Vectors(Pixel).Count());
-            Assert.Empty(withNullFirst.Vectors(Pixel));
+            Assert.Single(withNullFirst.Vectors(Pixel));
         }
 
         [Fact]

@@ -38,9 +38,9 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization.Ada
 		/// </summary>
 		public static IEnumerable<ScanVector> Vectors(this IScanObjectCollection scanObjects, Size normalizedPixel)
         {
-			// Lazy; a null collection throws here on first enumeration. An empty collection or a
-			// null first element yields nothing, even if later elements are set.
-			if (scanObjects.FirstOrDefault() != null)
+			// Lazy; a null collection throws here on first enumeration. An empty collection or one
+			// with only null elements yields nothing.
+			if (scanObjects.Any(scanObject => scanObject != null))
 			{
 				foreach (var scanShape in scanObjects)
 				{
