@@ -25,8 +25,6 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management
         /// </summary>
         public static Binding GetBindingForAddress(Uri address)
         {
-            Binding binding;
-
             if (address.Scheme == "net.tcp")
             {
                 NetTcpBinding netTcpBinding = new NetTcpBinding(SecurityMode.None)
@@ -37,14 +35,12 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management
 
                 SetTimeout(netTcpBinding);
 
-                binding = netTcpBinding;
+                return netTcpBinding;
             }
             else
             {
                 throw new NotSupportedException(string.Format(CultureInfo.InvariantCulture, "Scheme not supported: {0}.", address.Scheme));
             }
-
-            return binding;
         }
 
         /// <summary>
@@ -53,8 +49,6 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management
         /// </summary>
         public static Binding GetBindingForAddress(Uri address, int maxPackageSize, int maxBufferPoolSize)
         {
-            Binding binding;
-
             if (address.Scheme == "net.tcp")
             {
                 NetTcpBinding netTcpBinding = new NetTcpBinding(SecurityMode.None)
@@ -66,14 +60,12 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management
 
                 SetTimeout(netTcpBinding);
 
-                binding = netTcpBinding;
+                return netTcpBinding;
             }
             else
             {
                 throw new NotSupportedException(string.Format(CultureInfo.InvariantCulture, "Scheme not supported: {0}.", address.Scheme));
             }
-
-            return binding;
         }
 
         /// <summary>

@@ -169,17 +169,14 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
             if (ClientTracker == null)
                 return true;
 
-            int scanObjectIndex = this.currentScanObjectIndex;
-            int offsetWithinCurrentLine = this.CurrentOffsetWithinCurrentLine;
-
             // Uses > rather than >=, so an index equal to Count passes this check and relies on
             // the line check below.
-            if (scanObjectIndex > ScanObjects.Count) return false; // Scan has ended
+            if (currentScanObjectIndex > ScanObjects.Count) return false; // Scan has ended
 
             ILineScanShape currentLine = this.CurrentLine;
             if (currentLine == null) return false; // Scan has ended
 
-            if (currentLine.TotalPoints - offsetWithinCurrentLine < 0)
+            if (currentLine.TotalPoints - CurrentOffsetWithinCurrentLine < 0)
                 return false;
 
             if (currentLine.OverScanLine)

@@ -44,7 +44,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
             scanVectors = new List<ScanVector>();
             // A null object or null shape yields an empty list rather than an exception.
             if (scanObject?.Shape != null)
-                scanVectors.AddRange(scanObject?.Shape?.Vectors(pixelSize));
+                scanVectors.AddRange(scanObject.Shape.Vectors(pixelSize));
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
             scanVectors = new List<ScanVector>();
             // A null collection yields an empty list rather than an exception.
             if (scanObjectCollection != null)
-                scanVectors.AddRange(scanObjectCollection?.Vectors(pixelSize));
+                scanVectors.AddRange(scanObjectCollection.Vectors(pixelSize));
         }
 
         public ScanVectorList(IEnumerable<ScanVector> collection)
@@ -78,7 +78,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
         /// A null chord list throws in Select before the list is built.
         /// </summary>
         public ScanVectorList(IChordList chordList)
-            : this(chordList.Select(c => new ScanVector(c.X, c.Y, c.Length, 1, 0)).AsEnumerable())
+            : this(chordList.Select(c => new ScanVector(c.X, c.Y, c.Length, 1, 0)))
         { }
 
         #region Implementation of ICollection
@@ -236,7 +236,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
         /// ScanVectorList.</param>
         /// <returns>The index of item if it is found; otherwise, -1.
         /// </returns>
-        public int IndexOf(ScanVector item) => ((IList<ScanVector>)scanVectors).IndexOf(item);
+        public int IndexOf(ScanVector item) => scanVectors.IndexOf(item);
 
         /// <summary>
         /// Inserts an <see cref="ScanVector"/> into the ScanVectorList at the
@@ -250,7 +250,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
         /// a valid index in the ScanVectorList.</exception>
         public void Insert(int index, ScanVector item)
         {
-            ((IList<ScanVector>)scanVectors).Insert(index, item);
+            scanVectors.Insert(index, item);
             version++;
         }
 
@@ -265,7 +265,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
         /// </exception>
         public void RemoveAt(int index)
         {
-            ((IList<ScanVector>)scanVectors).RemoveAt(index);
+            scanVectors.RemoveAt(index);
             version++;
         }
 
@@ -281,10 +281,10 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
         /// ScanVectorList at the specified index.</returns>
         public ScanVector this[int index]
         {
-            get => ((IList<ScanVector>)scanVectors)[index];
+            get => scanVectors[index];
             set
             {
-                ((IList<ScanVector>) scanVectors)[index] = value;
+                scanVectors[index] = value;
                 // Replacing an element counts as a change, even if the same vector is stored
                 // again.
                 version++;

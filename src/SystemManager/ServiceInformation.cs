@@ -51,7 +51,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.SystemManager
             {
                 this.ServiceCategory = serviceCategory;
             }
-            ServiceCategoryExt = (ServiceCategory)new NORVOLOREnum<ServiceCategory>(serviceCategory);
+            ServiceCategoryExt = serviceCategory;
         }
 
         public static ServiceInformation RebaseIfRequired(ServiceInformation original, Uri originalBaseUri, Uri newBaseUri)

@@ -82,8 +82,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization.Ada
                 // Chords always run along +X one pixel per step.
                 var xStep = 1 * pixelSize.Width;
                 var yStep = 0 * pixelSize.Height;
-                var sls = new LineScanShape(xOrigin, yOrigin, xStep, yStep, chord.Length);
-                shapeList.Add(sls);
+                shapeList.Add(new LineScanShape(xOrigin, yOrigin, xStep, yStep, chord.Length));
             }
 
             return shapeList.Count > 0
@@ -101,8 +100,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization.Ada
                 var yOrigin = v.StartY * pixelSize.Height;
                 var xStep = v.StepX * pixelSize.Width;
                 var yStep = v.StepY * pixelSize.Height;
-                var sls = new LineScanShape(xOrigin, yOrigin, xStep, yStep, v.NumberOfPixels);
-                shapeList.Add(sls);
+                shapeList.Add(new LineScanShape(xOrigin, yOrigin, xStep, yStep, v.NumberOfPixels));
             }
 
             return shapeList.Count > 0
