@@ -17,7 +17,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management
         /// 10 * 1024 * 1024 = 10485760 bytes, used both as the largest message and the largest
         /// array a reader accepts.
         /// </summary>
-        private const int hostTransferAndPoolSize = 10 * 1024 * 1024; // 10MB
+        private const int defaultMaxPackageSize = 10 * 1024 * 1024; // 10MB
         static readonly log4net.ILog Log = log4net.LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         /// <summary>
@@ -29,8 +29,8 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management
             {
                 NetTcpBinding netTcpBinding = new NetTcpBinding(SecurityMode.None)
                 {
-                    MaxReceivedMessageSize = hostTransferAndPoolSize,
-                    ReaderQuotas = { MaxArrayLength = hostTransferAndPoolSize }
+                    MaxReceivedMessageSize = defaultMaxPackageSize,
+                    ReaderQuotas = { MaxArrayLength = defaultMaxPackageSize }
                 };
 
                 SetTimeout(netTcpBinding);

@@ -319,11 +319,11 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation
                 simTicksSoFar += SimulatePixelData();
 
                 // Slight CPU saver
-                long millisecondsToWaitUntil = (long)(Stopwatch.Frequency * 0.010);
+                long timerTicksBetweenWaits = (long)(Stopwatch.Frequency * 0.010);
                 // Pauses once simulated time runs more than 10 ms ahead of the wall clock. For
                 // example, with 12 ms simulated and 1 ms elapsed, this waits until about 7 ms
                 // remain.
-                if (simTicksSoFar - simTimer.ElapsedTicks > millisecondsToWaitUntil)
+                if (simTicksSoFar - simTimer.ElapsedTicks > timerTicksBetweenWaits)
                 {
                     WaitUntilTimeHasPassed(simTimer, simTicksSoFar, false);
                 }
@@ -503,7 +503,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation
         /// <returns>Number of ticks remaining at current pixel.</returns>
         private long GetRemainingTicksAtPixel()
         {
-            long lMinimumTicks = 0;
+            long lMaximumTicks = 0;
             lock (lockObject)
             {
                 // The longest remaining time of any sensor is used, so the scan stays at a pixel
@@ -511,10 +511,10 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation
                 foreach (ISensorSimulator sensor in activeSensors)
                 {
                     // we want to the longest slice possible, not the smallest.
-                    lMinimumTicks = Math.Max(lMinimumTicks, sensor.RemainingTicksAtPixel);
+                    lMaximumTicks = Math.Max(lMaximumTicks, sensor.RemainingTicksAtPixel);
                 }
             }
-            return lMinimumTicks;
+            return lMaximumTicks;
         }
 
         /// <summary>
@@ -531,10 +531,10 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation
             }
 
             // Do a mix of expensive Thread.Sleep(10 or 1) calls, then one or more cheap SpinWait calls.
-            long millisecondsToWaitUntilApprox = (long)(0.05 * Stopwatch.Frequency);
+            long longSleepThresholdTicks = (long)(0.05 * Stopwatch.Frequency);
             // Sleeps 10 ms while more than 50 ms remain, then 1 ms while more than 5 ms remain.
             // Each Sleep can run past its time, so these margins keep the wait from overshooting.
-            while (ticksRequired - timer.ElapsedTicks > millisecondsToWaitUntilApprox)
+            while (ticksRequired - timer.ElapsedTicks > longSleepThresholdTicks)
             {
                 if (abortSimulatorThread)
                 {
@@ -543,8 +543,8 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Simulation
                 Thread.Sleep(10);
             }
 
-            long millisecondsToWaitUntilApprox2 = (long)(0.005 * Stopwatch.Frequency);
-            while (ticksRequired - timer.ElapsedTicks > millisecondsToWaitUntilApprox2)
+            long shortSleepThresholdTicks = (long)(0.005 * Stopwatch.Frequency);
+            while (ticksRequired - timer.ElapsedTicks > shortSleepThresholdTicks)
             {
                 if (abortSimulatorThread)
                 {

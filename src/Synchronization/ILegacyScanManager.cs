@@ -22,10 +22,10 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
 		/// <summary>
         /// Used by the synchronised E to H fast templated imaging server to setup a scan
         /// </summary>
-        /// <param name="chords">The list of ScanVectors</param>
+        /// <param name="scanVectors">The list of ScanVectors</param>
         /// <param name="pixelSize">The size of the pixels</param>
 		/// <param name="scanFrameCount">The scan frame count.</param>
-        void SetupScan(IScanVectorList chords, double pixelSize, int scanFrameCount);
+        void SetupScan(IScanVectorList scanVectors, double pixelSize, int scanFrameCount);
 
         /// <summary>
         /// Vectors given to the last SetupScan call.

@@ -42,12 +42,12 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization.Ada
 			// with only null elements yields nothing.
 			if (scanObjects.Any(scanObject => scanObject != null))
 			{
-				foreach (var scanShape in scanObjects)
+				foreach (var scanObject in scanObjects)
 				{
 					// Null entries and entries with a null shape are skipped.
-					if (scanShape != null)
+					if (scanObject != null)
 					{
-						foreach (var vector in scanShape?.Shape?.Vectors(normalizedPixel) ?? Enumerable.Empty<ScanVector>())
+						foreach (var vector in scanObject.Shape?.Vectors(normalizedPixel) ?? Enumerable.Empty<ScanVector>())
 						{
 							yield return vector;
 						}
@@ -87,7 +87,7 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization.Ada
         }
 
         /// <summary>
-        /// Converts the specified <see cref="ScanShape"/> to a <see cref="ScanBoundingBox"/> in normalized pixel units.
+        /// Converts the specified <see cref="IScanShapeBase"/> to a <see cref="ScanBoundingBox"/> in normalized pixel units.
         /// </summary>
         /// <param name="scanShape">ScanShape.</param>
         /// <returns>The scan bounding box enclosing the specified shape.</returns>
@@ -97,9 +97,9 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization.Ada
         }
 
         /// <summary>
-        /// Converts the specified <see cref="ScanShape"/> to a <see cref="ScanBoundingBox"/> in normalized pixel units.
+        /// Converts the specified <see cref="IScanObjectCollection"/> to a <see cref="ScanBoundingBox"/> in normalized pixel units.
         /// </summary>
-        /// <param name="scanObjectCollection">ScanObject.</param>
+        /// <param name="scanObjectCollection">Scan objects.</param>
         /// <returns>The scan bounding box enclosing the specified shape.</returns>
         public static ScanBoundingBox ScanBoundingBox(this IScanObjectCollection scanObjectCollection)
         {
@@ -164,14 +164,14 @@ namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization.Ada
         /// <returns>Total number of points</returns>
         public static int SumTotalPoints(this IScanObjectCollection scanObjects)
         {
-            var iResult = 0;
-            foreach (var so in scanObjects)
+            var totalPoints = 0;
+            foreach (var scanObject in scanObjects)
             {
                 // A null scan object or null shape throws here, unlike Vectors, which skips them.
-                iResult += so.Shape.TotalPoints;
+                totalPoints += scanObject.Shape.TotalPoints;
             }
 
-            return iResult;
+            return totalPoints;
         }
     }
 }
