@@ -2,7 +2,6 @@ using System;
 
 using NORVOLOR.Mustang.Acquisition.CommonData.E2H.Scan;
 using NORVOLOR.Mustang.Devices.Interfaces.Management;
-using NORVOLOR.Mustang.Acquisition.Interfaces.Management.Scan;
 
 namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Scan
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using NORVOLOR.Mustang.Acquisition.Interfaces.Management;
 using NORVOLOR.Mustang.Acquisition.CommonData.Saturn.Acquisition;
 
 namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization

@@ -1,5 +1,3 @@
-using NORVOLOR.Mustang.Acquisition.Interfaces.Management;
-
 namespace NORVOLOR.Mustang.Acquisition.Interfaces.Management.Synchronization
 {
     /// <summary>
